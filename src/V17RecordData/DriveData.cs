@@ -68,10 +68,7 @@ namespace MotionDatabaseTools.V17RecordData
             _DMTimeConstantBase = reader.ReadSingle();
             _DriveConfigBitField = reader.ReadUInt16();
             _Reserved1 = reader.ReadUInt32();
-            // The float _Reserved2 is filled from a UInt32 read. This is an integer conversion,
-            // not a reinterpretation of the bits, but it still consumes the 4 bytes the layout
-            // needs.
-            _Reserved2 = reader.ReadUInt32();
+            _Reserved2 = reader.ReadSingle();
             // For example, a record length of 102 leaves 102 - 38 = 64 catalog characters.
             // ReadChars counts characters in the reader's encoding, so bytes equal characters only
             // for single-byte text.
