@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Data;
 
@@ -22,14 +23,15 @@ namespace MotionDatabaseTools
                 return "\nImport was cancelled or no motors were found to be added to the database.";
             }
 
-            // The time is written as local text in the current culture, while reading uses
-            // GetDateTime; the column must accept that text.
-            string dateAndTime = DateTime.Now.ToString();
+            // The message shows the time in the current culture; the column holds it in the
+            // invariant culture, which GetDateTime reads back.
+            DateTime importTime = DateTime.Now;
+            string dateAndTime = importTime.ToString();
             string query = string.Format
             (
                 @" INSERT INTO ImportHistory ([SerialNum], [ImportTime], [ImportHistory])
                                                 VALUES ({0}, '{1}', '{2}')",
-                                                _CmfSerialNum, dateAndTime.Replace("'", "''"), history.Replace("'", "''")
+                                                _CmfSerialNum, importTime.ToString(CultureInfo.InvariantCulture), history.Replace("'", "''")
             );
 
             Database.Instance.ExecuteInsertAutoGenId(query, "ImportHistory");

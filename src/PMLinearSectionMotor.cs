@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Xml;
 
 namespace MotionDatabaseTools
@@ -32,10 +33,10 @@ namespace MotionDatabaseTools
          // Each attribute read moves the reader onto that attribute, so the value must be taken
          // before the next attribute read.
          ReadAttr ( xmlReader, ResistanceAttributeName );
-         Resistance = Convert.ToDouble ( xmlReader.Value );
+         Resistance = Convert.ToDouble ( xmlReader.Value, CultureInfo.InvariantCulture );
 
          ReadAttr ( xmlReader, InductanceAttributeName );
-         Inductance = Convert.ToDouble ( xmlReader.Value );
+         Inductance = Convert.ToDouble ( xmlReader.Value, CultureInfo.InvariantCulture );
 
          ReadAttr ( xmlReader, CompatibleMoverMotorIdsAttributeName );
          // Throws on an empty attribute, since splitting "" gives one empty entry and
@@ -111,9 +112,9 @@ namespace MotionDatabaseTools
          // True if either the base row or this table's row changed.
          bool addedRows = base.Update ();
 
-         // Values go into the SQL through string.Format, so the current culture's number format
-         // decides how the doubles are written.
-         string query = string.Format (
+         // The invariant culture writes the doubles with a decimal point, whatever the machine's
+         // culture.
+         string query = string.Format ( CultureInfo.InvariantCulture,
             @"UPDATE PMLinearSectionMotor 
                   SET Resistance = {0}, 
                   Inductance = {1}
@@ -136,7 +137,7 @@ namespace MotionDatabaseTools
 
          // PrimaryKeyID is used here rather than _ID, and is expected to be set by base.Add before
          // this insert runs.
-         string query = string.Format (
+         string query = string.Format ( CultureInfo.InvariantCulture,
             @"INSERT INTO PMLinearSectionMotor 
                   ([MotorID], [Resistance], [Inductance])
                   VALUES ({0}, {1}, {2})",
@@ -163,8 +164,8 @@ namespace MotionDatabaseTools
         
          // Writes the attributes in the same order the XML constructor reads them.
          xmlString +=
-             cmfLine(ResistanceAttributeName, Convert.ToString(Resistance)) +
-             cmfLine(InductanceAttributeName, Convert.ToString(Inductance)) +
+             cmfLine(ResistanceAttributeName, Convert.ToString(Resistance, CultureInfo.InvariantCulture)) +
+             cmfLine(InductanceAttributeName, Convert.ToString(Inductance, CultureInfo.InvariantCulture)) +
              cmfLine(CompatibleMoverMotorIdsAttributeName, ConvertCompatibleMotorIdsListToCmfString(CompatibleMoverMtrIds));
 
         xmlString += 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using MotionDatabaseTools;
 using Xunit;
@@ -27,6 +28,20 @@ namespace MotionDatabaseTools.Tests
             {
                 reader.Read();
                 return Convert.ToInt32(reader[0]);
+            }
+        }
+
+        public static void InCulture(string name, Action action)
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
     }

@@ -36,18 +36,21 @@ namespace MotionDatabaseTools.Tests
         [Fact]
         public void GetAllImportHistory_ListsTheImports()
         {
-            var history = new HistoryData();
-            Assert.Equal("\nThere is no history available.", history.GetAllImportHistory());
+            DatabaseFixture.InCulture("de-DE", () =>
+            {
+                var history = new HistoryData();
+                Assert.Equal("\nThere is no history available.", history.GetAllImportHistory());
 
-            history.AddToTheDatabase("first import");
-            history.SeriaNum = 9;
-            history.AddToTheDatabase("second import");
+                history.AddToTheDatabase("first import");
+                history.SeriaNum = 9;
+                history.AddToTheDatabase("second import");
 
-            string listing = history.GetAllImportHistory();
-            Assert.Contains("first import", listing);
-            Assert.Contains("second import", listing);
-            Assert.Contains("Serial Number: 9", listing);
-            Assert.Single(Regex.Matches(listing, "Serial Number"));
+                string listing = history.GetAllImportHistory();
+                Assert.Contains("first import", listing);
+                Assert.Contains("second import", listing);
+                Assert.Contains("Serial Number: 9", listing);
+                Assert.Single(Regex.Matches(listing, "Serial Number"));
+            });
         }
     }
 }

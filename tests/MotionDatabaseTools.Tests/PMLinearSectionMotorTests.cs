@@ -49,26 +49,29 @@ namespace MotionDatabaseTools.Tests
         [Fact]
         public void AddToTheDatabase_AddsKeepsAndReplaces()
         {
-            PMLinearSectionMotor motor = ReadAll(TwoMotors)[0];
-            motor.AddToTheDatabase();
-            Assert.False(motor.FoundInDb);
-            Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor WHERE MotorID = 100"));
-            Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor WHERE MotorID = " + motor.PrimaryKeyID));
+            DatabaseFixture.InCulture("de-DE", () =>
+            {
+                PMLinearSectionMotor motor = ReadAll(TwoMotors)[0];
+                motor.AddToTheDatabase();
+                Assert.False(motor.FoundInDb);
+                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor WHERE MotorID = 100"));
+                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor WHERE MotorID = " + motor.PrimaryKeyID));
 
-            PMLinearSectionMotor again = ReadAll(TwoMotors)[0];
-            again.Resistance = 9;
-            again.AddToTheDatabase();
-            Assert.True(again.FoundInDb);
-            Assert.Equal(2.5, Load(motor.PrimaryKeyID).Resistance);
+                PMLinearSectionMotor again = ReadAll(TwoMotors)[0];
+                again.Resistance = 9;
+                again.AddToTheDatabase();
+                Assert.True(again.FoundInDb);
+                Assert.Equal(2.5, Load(motor.PrimaryKeyID).Resistance);
 
-            again.Replace = true;
-            again.Inductance = 0.5;
-            again.AddToTheDatabase();
-            PMLinearSectionMotor stored = Load(motor.PrimaryKeyID);
-            Assert.Equal(9, stored.Resistance);
-            Assert.Equal(0.5, stored.Inductance);
-            Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor"));
-            Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor"));
+                again.Replace = true;
+                again.Inductance = 0.5;
+                again.AddToTheDatabase();
+                PMLinearSectionMotor stored = Load(motor.PrimaryKeyID);
+                Assert.Equal(9, stored.Resistance);
+                Assert.Equal(0.5, stored.Inductance);
+                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor"));
+                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor"));
+            });
         }
 
         [Fact]
@@ -99,14 +102,17 @@ namespace MotionDatabaseTools.Tests
         [Fact]
         public void GenerateCmfData_ReadsBack()
         {
-            PMLinearSectionMotor motor = ReadAll(TwoMotors)[1];
+            DatabaseFixture.InCulture("de-DE", () =>
+            {
+                PMLinearSectionMotor motor = ReadAll(TwoMotors)[1];
 
-            PMLinearSectionMotor readBack = ReadAll("<CmfFile Version=\"1\">" + motor.GenerateCmfData() + "</CmfFile>")[0];
+                PMLinearSectionMotor readBack = ReadAll("<CmfFile Version=\"1\">" + motor.GenerateCmfData() + "</CmfFile>")[0];
 
-            Assert.Equal(101, readBack.MotorID);
-            Assert.Equal(3.25, readBack.Resistance);
-            Assert.Equal(0.02, readBack.Inductance);
-            Assert.Equal(new List<int> { 100 }, readBack.CompatibleMoverMtrIds);
+                Assert.Equal(101, readBack.MotorID);
+                Assert.Equal(3.25, readBack.Resistance);
+                Assert.Equal(0.02, readBack.Inductance);
+                Assert.Equal(new List<int> { 100 }, readBack.CompatibleMoverMtrIds);
+            });
         }
 
         private static List<PMLinearSectionMotor> ReadAll(string xml)
