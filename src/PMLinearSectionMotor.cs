@@ -39,8 +39,7 @@ namespace MotionDatabaseTools
          Inductance = Convert.ToDouble ( xmlReader.Value, CultureInfo.InvariantCulture );
 
          ReadAttr ( xmlReader, CompatibleMoverMotorIdsAttributeName );
-         // Throws on an empty attribute, since splitting "" gives one empty entry and
-         // Convert.ToInt32 rejects it.
+         // An empty attribute gives an empty list.
          CompatibleMoverMtrIds = ConvertCompatibleMotorIdsCmfStringToList ( xmlReader.Value );
 
          //get back to the motor element
@@ -199,6 +198,11 @@ namespace MotionDatabaseTools
          // are accepted by Convert.ToInt32.
          List< Int32 > compatibleMotorId = new List< Int32 > ( );
 
+         if ( compatibleMotorIds.Length == 0 )
+         {
+            return compatibleMotorId;
+         }
+
          string[] moverMotorIdList = Convert.ToString ( compatibleMotorIds ).Split ( ',' );
          foreach ( string motorIdString in moverMotorIdList )
          {
@@ -210,7 +214,7 @@ namespace MotionDatabaseTools
 
       /// <summary>
       /// Example: [12, 7] gives "12,7"; an empty list gives an empty string, which the reading side
-      /// cannot parse back.
+      /// reads back as an empty list.
       /// </summary>
       private string ConvertCompatibleMotorIdsListToCmfString (
          List< Int32 > motorIds )

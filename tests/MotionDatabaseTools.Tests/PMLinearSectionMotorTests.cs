@@ -112,6 +112,9 @@ namespace MotionDatabaseTools.Tests
                 Assert.Equal(3.25, readBack.Resistance);
                 Assert.Equal(0.02, readBack.Inductance);
                 Assert.Equal(new List<int> { 100 }, readBack.CompatibleMoverMtrIds);
+
+                motor.CompatibleMoverMtrIds = new List<int>();
+                Assert.Empty(ReadAll("<CmfFile Version=\"1\">" + motor.GenerateCmfData() + "</CmfFile>")[0].CompatibleMoverMtrIds);
             });
         }
 
