@@ -59,7 +59,7 @@ namespace MotionDatabaseTools
                 WHERE (PMLinearSectionMotor.MotorID = {0})",
                 motorRecordId);
          // Only the first matching row is used; a second row for the same MotorID is ignored.
-         IDataReader dataReader = Database.Instance.ExecuteRead ( query );
+         using IDataReader dataReader = Database.Instance.ExecuteRead ( query );
 
          if ( !dataReader.Read () )
          {
