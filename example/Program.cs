@@ -35,10 +35,10 @@ namespace MotionDatabaseTools.Example
                     motor.Replace = args.Length > 1 && args[1] == "replace";
                     motor.AddToTheDatabase();
 
-                    // A new motor is added without Replace, a stored one is overwritten with it.
-                    if (motor.FoundInDb == motor.Replace)
+                    // A new motor is added, a stored one is overwritten with Replace.
+                    if (!motor.FoundInDb || motor.Replace)
                     {
-                        history += (motor.Replace ? "Replaced" : "Added") + " motor " + motor.MotorID + "\n";
+                        history += (motor.FoundInDb ? "Replaced" : "Added") + " motor " + motor.MotorID + "\n";
                     }
                     motors.Add(motor);
                 }

@@ -94,9 +94,9 @@ namespace MotionDatabaseTools
       {
          base.AddToTheDatabase ();
 
-         // Replace takes priority: an existing row is overwritten, and a motor already in the
-         // database without Replace is left unchanged.
-         if ( Replace )
+         // With Replace an existing row is overwritten; a motor already in the database without
+         // Replace is left unchanged, and a new motor is added either way.
+         if ( Replace && FoundInDb )
          {
             Update ();
          }

@@ -69,8 +69,13 @@ namespace MotionDatabaseTools.Tests
                 PMLinearSectionMotor stored = Load(motor.PrimaryKeyID);
                 Assert.Equal(9, stored.Resistance);
                 Assert.Equal(0.5, stored.Inductance);
-                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor"));
-                Assert.Equal(1, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor"));
+
+                PMLinearSectionMotor newMotor = ReadAll(TwoMotors)[1];
+                newMotor.Replace = true;
+                newMotor.AddToTheDatabase();
+                Assert.Equal(3.25, Load(newMotor.PrimaryKeyID).Resistance);
+                Assert.Equal(2, DatabaseFixture.Count("SELECT COUNT(*) FROM Motor"));
+                Assert.Equal(2, DatabaseFixture.Count("SELECT COUNT(*) FROM PMLinearSectionMotor"));
             });
         }
 
