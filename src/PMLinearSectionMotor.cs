@@ -203,7 +203,7 @@ namespace MotionDatabaseTools
             return compatibleMotorId;
          }
 
-         string[] moverMotorIdList = Convert.ToString ( compatibleMotorIds ).Split ( ',' );
+         string[] moverMotorIdList = compatibleMotorIds.Split ( ',' );
          foreach ( string motorIdString in moverMotorIdList )
          {
             compatibleMotorId.Add ( Convert.ToInt32 ( motorIdString ) );
