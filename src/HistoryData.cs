@@ -71,11 +71,11 @@ namespace MotionDatabaseTools
                     string serialNum = "";
                     // Columns are read by position: 1 serial number, 2 time, 3 history text;
                     // column 0 is not used.
-                    short col1 = reader.GetInt16(1);
-                    if (col1 > 0)
+                    short cmfSerialNum = reader.GetInt16(1);
+                    if (cmfSerialNum > 0)
                     {
                         serialNum = " Serial Number: ";
-                        serialNum += col1.ToString();
+                        serialNum += cmfSerialNum.ToString();
                     }               
                    importHistory += reader.GetDateTime(2).ToString();                
 
